@@ -24,6 +24,11 @@ public class WaveManager : MonoBehaviour
     private List<GameObject> activeEnemies = new List<GameObject>();
     public static WaveManager Instance { get; private set; }
 
+    /// <summary>
+    /// The side an enemy's spawn point lies on, which picks the waypoints it roams.
+    /// </summary>
+    public enum MovementSide { Left, Right }
+
     private void Awake()
     {
         Instance = this;
