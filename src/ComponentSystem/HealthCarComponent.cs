@@ -32,7 +32,7 @@ namespace ComponentSystem
             _nearestHealedFinder = new NearestHealedFinder(transform, _radius,_layerMask);
         }
 
-        public void Update()
+        void IWorkComponent.Update()
         {
             if (_time > 0)
             {
@@ -70,6 +70,7 @@ namespace ComponentSystem
             _timer *= (1f - fractionalPart);
             
             _radius *= value;
+            _nearestHealedFinder = new NearestHealedFinder(transform, _radius, _layerMask);
             
             float healUp = (float)(_heal*value*1.15);
             _heal = Mathf.RoundToInt(healUp);

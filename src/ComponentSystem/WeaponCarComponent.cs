@@ -27,7 +27,7 @@ namespace ComponentSystem
             _nearestDamageableFinder = new NearestDamageableFinder(transform, 7f, layerMask);
         }
         
-        public void Update()
+        void IWorkComponent.Update()
         {
             if (_time > 0)
             {
@@ -53,6 +53,7 @@ namespace ComponentSystem
             // Example value 1.5: damage 10 becomes 15, _timer 3 becomes 3 × 0.5 = 1.5.
             float damageAdd = damage*value;
             damage = Mathf.RoundToInt(damageAdd);
+            _attack.Initialize(damage);
             
             float fractionalPart = value - (int)value;
             _timer *= fractionalPart;
