@@ -60,7 +60,7 @@ namespace Example
                 slot.layer = SlotLayer;
                 Make("Highlight", slot, 0, 0, typeof(SpriteRenderer));
             }
-            Module("Heart", ComponentType.Heart, 300, 0, 0, explosion).transform.SetParent(slots.transform.GetChild(0));
+            Module("Heart", ComponentType.Heart, 400, 0, 0, explosion).transform.SetParent(slots.transform.GetChild(0));
             UnityEngine.Object.Instantiate(weapon, slots.transform.GetChild(1));
 
             var canvas = Make("Canvas", null, 0, 0, typeof(RectTransform));
