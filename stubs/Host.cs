@@ -48,13 +48,16 @@ namespace UnityEngine
             Time.frameCount++;
             Time.time = (Time.frameCount - 1) * Time.deltaTime;
             var behaviours = _scene.ToList().SelectMany(g => g._components).OfType<MonoBehaviour>().Where(b => b._awoken).ToList();
-            foreach (var message in new[] { "Start", "FixedUpdate", "Update" })
-                foreach (var b in behaviours.Where(b => !b._destroyed && b.enabled && b.gameObject.activeInHierarchy))
-                    if (message != "Start" || !b._started)
-                    {
-                        b._started = true;
-                        Send(b, message);
-                    }
+            IEnumerable<MonoBehaviour> Live() => behaviours.Where(b => !b._destroyed && b.enabled && b.gameObject.activeInHierarchy);
+            foreach (var b in Live().Where(b => !b._started))
+            {
+                b._started = true;
+                Send(b, "Start");
+            }
+            foreach (var b in Live())
+                Send(b, "FixedUpdate");
+            foreach (var b in Live())
+                Send(b, "Update");
             foreach (var coroutine in _coroutines.ToList())
                 coroutine.Advance();
             _coroutines.RemoveAll(c => c._done);

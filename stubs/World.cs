@@ -89,7 +89,7 @@ namespace UnityEngine
                 float miss = toCenter.sqrMagnitude - along * along, t;
                 if (toCenter.sqrMagnitude <= r * r) t = 0;
                 else if (dir == Vector2.zero || along < 0 || miss > r * r) continue;
-                else t = along - Mathf.Max(0, (float)System.Math.Sqrt(r * r - miss));
+                else t = along - (float)System.Math.Sqrt(r * r - miss);
                 if (t <= distance && t < hit.distance)
                     hit = new RaycastHit2D { collider = c, point = origin + dir * t, distance = t };
             }
