@@ -99,10 +99,13 @@ namespace UnityEngine
 
         internal static void Register(GameObject gameObject) => _scene.Add(gameObject);
 
-        internal static void Added(Component component)
+        /// <summary>
+        /// Awakens new components now, or after the scene is set up while it loads.
+        /// </summary>
+        internal static void Added(params Component[] components)
         {
-            if (_loading) _pendingAwake.Add(component);
-            else AwakeAll(new[] { component });
+            if (_loading) _pendingAwake.AddRange(components);
+            else AwakeAll(components);
         }
 
         internal static void AwakeAll(IEnumerable<Component> components)
@@ -183,9 +186,7 @@ namespace UnityEngine
             var components = map.Keys.OfType<Component>().Where(c => c is not Transform).ToList();
             foreach (var c in components)
                 CopyFields(c, map[c], map);
-            var clones = components.Select(c => (Component)map[c]).ToList();
-            if (_loading) _pendingAwake.AddRange(clones);
-            else AwakeAll(clones);
+            Added(components.Select(c => (Component)map[c]).ToArray());
             return root as T;
         }
 
