@@ -81,7 +81,10 @@ public class WaveManager : MonoBehaviour
         }
 
         while (activeEnemies.Count > 0)
+        {
+            activeEnemies.RemoveAll(e => e == null);
             yield return null;
+        }
 
         isWaveActive = false;
         Debug.Log($"Wave {currentWave} completed!");

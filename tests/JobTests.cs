@@ -62,6 +62,12 @@ namespace Tests
             Assert.Empty(Enemies);
             Play("wait 0.2");
             Assert.Single(Enemies);
+
+            Play("wait 5");
+            foreach (var enemy in Enemies)
+                Object.Destroy(enemy.gameObject);
+            Play("wait 5.2");
+            Assert.Single(Enemies);
         }
 
         [Fact]
@@ -217,9 +223,11 @@ namespace Tests
         public void Job14LostModuleExplodesAndTheHeartsLossIsADefeat()
         {
             var weapon = Module("Weapon");
+            Play("click -0.6 0.6", "press Exit", "click -1.8 0.6");
             weapon.TakeDamage(100);
             Play("wait 0.02");
             Assert.True(weapon == null);
+            Assert.True(Shown("UpgradePanel"));
             Assert.NotNull(Find("Explosion"));
             Assert.DoesNotContain(weapon, Get<ManagerComponentsCar>("ManagerComponentsCar").ComponentCars);
 

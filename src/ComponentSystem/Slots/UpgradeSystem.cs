@@ -34,7 +34,7 @@ namespace ComponentSystem.Slots
             _upgradePanel.OnRemove += new Action(Remove);
 
             // A single handler instance is reused so the panel closes whenever the shown module
-            // dies.
+            // dies, and is removed again when the panel closes or shows another module.
             deathHandler = new Action<ComponentCar>((ComponentCar car) =>
             {
                 Cleaning();
@@ -45,6 +45,7 @@ namespace ComponentSystem.Slots
         public void Show(Slot slot)
         {
             IsOpen = true;
+            if (_currentSlot != null) _currentSlot.ComponentCar.OnDeathEvent -= deathHandler;
             _currentSlot = slot;
             _currentSlot.ComponentCar.OnDeathEvent += deathHandler;
             if (_currentSlot.ComponentCar.TryGetComponent(out IWorkComponent component))
@@ -138,6 +139,7 @@ namespace ComponentSystem.Slots
         {
             OnHide?.Invoke();
             IsOpen = false;
+            if (_currentSlot != null) _currentSlot.ComponentCar.OnDeathEvent -= deathHandler;
             _currentSlot = null;
             _upgradePanel.GetComponent<RectTransform>().localScale = Vector3.zero;
         }
