@@ -103,7 +103,7 @@ namespace Example
             if (g.GetComponent<SpriteRenderer>() is { } sprite) line += $" {sprite.color} {sprite.material.name}{(sprite.flipX ? " flipX" : "")}";
             if (g.GetComponent<LineRenderer>() is { enabled: true } laser) line += $" laser {laser.GetPosition(0)} -> {laser.GetPosition(1)}";
             if (g.GetComponent<TrailRenderer>() is { } trail) line += $" trail {trail.positionCount} points" + (trail.positionCount > 0 ? $" from {trail.GetPosition(0)}" : "");
-            if (g.GetComponent<ComponentCar>() is { Data: not null } module) line += $" hp {module.CurrentsHealth}/{module.MaxHealth}";
+            if (g.GetComponent<ComponentCar>() is { Data: not null } module) line += $" hp {module.CurrentHealth}/{module.MaxHealth}";
             foreach (var source in g.GetComponents<AudioSource>().Where(s => s.isPlaying))
                 line += $" plays {source.clip.name}";
             Console.WriteLine(line);

@@ -68,25 +68,25 @@ public class Attack : MonoBehaviour
     /// Turns the given transform, not this one. At 360 degrees per second and 60 fps it moves 6
     /// degrees a frame, so 90 degrees takes 15 frames.
     /// </summary>
-    private IEnumerator LookAtCoroutine(Vector3 targetPoint, Transform transform, float rotationSpeed = 360f, float angleOffset = 0f)
+    private IEnumerator LookAtCoroutine(Vector3 targetPoint, Transform rotateTransform, float rotationSpeed = 360f, float angleOffset = 0f)
     {
     
-            Vector3 dir = targetPoint - transform.position;
+            Vector3 dir = targetPoint - rotateTransform.position;
     
             if (dir.sqrMagnitude < 0.0001f)
                 yield break;
     
             float targetAngle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg + angleOffset;
-            float currentAngle = transform.eulerAngles.z;
+            float currentAngle = rotateTransform.eulerAngles.z;
     
             while (Mathf.Abs(Mathf.DeltaAngle(currentAngle, targetAngle)) > 0.1f)
             {
                 currentAngle = Mathf.MoveTowardsAngle(currentAngle, targetAngle, rotationSpeed * Time.deltaTime);
-                transform.rotation = Quaternion.Euler(0, 0, currentAngle);
+                rotateTransform.rotation = Quaternion.Euler(0, 0, currentAngle);
                 yield return null;
             }
     
-            transform.rotation = Quaternion.Euler(0, 0, targetAngle);
+            rotateTransform.rotation = Quaternion.Euler(0, 0, targetAngle);
     }
     
     private IEnumerator ShowLaserBeam(Vector2 targetPoint)

@@ -10,15 +10,15 @@ public class CounterKm
 
     private readonly PlayerStats _playerStats;
     private readonly float _max;
-    private readonly float _multiplayer;
+    private readonly float _multiplier;
 
     private float _current;
 
-    public CounterKm(PlayerStats playerStats, float max, float multiplayer)
+    public CounterKm(PlayerStats playerStats, float max, float multiplier)
     {
         _playerStats = playerStats;
         _max = max;
-        _multiplayer = multiplayer;
+        _multiplier = multiplier;
     }
 
     /// <summary>
@@ -33,6 +33,6 @@ public class CounterKm
             return;
         }
 
-        _current += (_playerStats.Speed * Time.deltaTime) * _multiplayer;
+        _current += (_playerStats.Speed * Time.deltaTime) * _multiplier;
     }
 }

@@ -20,7 +20,7 @@ public class HealthPlayer : MonoBehaviour
     /// </summary>
     private void Die(ComponentCar obj)
     {
-        _gameManager.Loose();
+        _gameManager.Lose();
     }
 
     public HealthSystem GetHealthSystem()

@@ -5,14 +5,14 @@ using UnityEngine;
 public class NearestHealedFinder
 {
     private readonly float _searchRadius;
-    private readonly LayerMask _enemyLayerMask;
+    private readonly LayerMask _layerMask;
     private readonly Transform _transform;
 
     public NearestHealedFinder(Transform transform, float searchRadius, LayerMask layerMask)
     {
         _transform = transform;
         _searchRadius = searchRadius;
-        _enemyLayerMask = layerMask;
+        _layerMask = layerMask;
     }
 
     /// <summary>
@@ -20,14 +20,14 @@ public class NearestHealedFinder
     /// </summary>
     public bool TryFindNearestHealed(out IHealed[] healed)
     {
-        var colliders = Physics2D.OverlapCircleAll(_transform.position, _searchRadius, _enemyLayerMask);
+        var colliders = Physics2D.OverlapCircleAll(_transform.position, _searchRadius, _layerMask);
 
-        var nearestDamageable = colliders
+        var nearestHealed = colliders
             .Select(col => col.GetComponent<IHealed>())
-            .Where(damageable => damageable != null)
-            .OrderBy(damageable => Vector3.SqrMagnitude(damageable.Transform.position - _transform.position));
+            .Where(healable => healable != null)
+            .OrderBy(healable => Vector3.SqrMagnitude(healable.Transform.position - _transform.position));
 
-        healed = nearestDamageable.ToArray();
+        healed = nearestHealed.ToArray();
 
         // With none found the array is empty rather than null.
         if (healed.Length== 0)

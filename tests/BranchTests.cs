@@ -94,10 +94,10 @@ namespace Tests
             var heart = Module("Heart");
             heart.TakeDamage(50);
             Play("wait 2.1");
-            Assert.Equal(350, heart.CurrentsHealth);
+            Assert.Equal(350, heart.CurrentHealth);
 
             Play("click 1.8 0.6", "press Upgrade");
-            Assert.True(Until(2.1f, () => heart.CurrentsHealth > 355));
+            Assert.True(Until(2.1f, () => heart.CurrentHealth > 355));
         }
 
         [Fact]

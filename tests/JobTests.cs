@@ -74,7 +74,7 @@ namespace Tests
         public void Job05EnemyShootsAModuleInRange()
         {
             var modules = new[] { Module("Heart"), Module("Weapon") };
-            int Lost() => 500 - (int)modules.Sum(m => m.CurrentsHealth);
+            int Lost() => 500 - (int)modules.Sum(m => m.CurrentHealth);
             Assert.True(Until(8, () => Lost() > 0));
             float first = Time.time;
             Assert.Equal(5, Lost());
@@ -100,8 +100,8 @@ namespace Tests
             Assert.Equal("Flash", enemy.transform.GetChild(0).GetComponent<SpriteRenderer>().material.name);
 
             Play("click -1.8 0.6", "click -0.6 0.6");
-            Assert.Equal(400, Module("Heart").CurrentsHealth);
-            Assert.Equal(100, Module("Weapon").CurrentsHealth);
+            Assert.Equal(400, Module("Heart").CurrentHealth);
+            Assert.Equal(100, Module("Weapon").CurrentHealth);
         }
 
         [Fact]
@@ -141,8 +141,8 @@ namespace Tests
             Play("click 0.6 0.6", "press BuyHealer");
             Module("Heart").TakeDamage(15);
             Play("wait 2.1");
-            Assert.Equal(395, Module("Heart").CurrentsHealth);
-            Assert.Equal(100, Module("Weapon").CurrentsHealth);
+            Assert.Equal(395, Module("Heart").CurrentHealth);
+            Assert.Equal(100, Module("Weapon").CurrentHealth);
             Assert.Equal("heal", Get<AudioSource>("Healer").clip.name);
         }
 
@@ -177,7 +177,7 @@ namespace Tests
             Assert.False(Shown("BuyPanel"));
             var bought = Find("Slot3").transform.GetChild(1).GetComponent<ComponentCar>();
             Assert.Contains(bought, Get<ManagerComponentsCar>("ManagerComponentsCar").ComponentCars);
-            Assert.Equal(100, bought.CurrentsHealth);
+            Assert.Equal(100, bought.CurrentHealth);
             Assert.Contains(Get<AudioManagerAll>("AudioManagerAll").GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "buy");
         }
 
@@ -243,8 +243,8 @@ namespace Tests
         public void Job15HealthBarFollowsTheHeart()
         {
             var heart = Module("Heart");
-            Assert.True(Until(20, () => heart.CurrentsHealth < 400));
-            Assert.Equal(heart.CurrentsHealth / 400f, Get<Image>("HealthBar").fillAmount, 4);
+            Assert.True(Until(20, () => heart.CurrentHealth < 400));
+            Assert.Equal(heart.CurrentHealth / 400f, Get<Image>("HealthBar").fillAmount, 4);
         }
 
         [Fact]
@@ -257,7 +257,7 @@ namespace Tests
             Assert.True(heart == null);
             Assert.False(Shown("LosePanel"));
             Assert.Equal("Money: 0", Get<TMP_Text>("Money").text);
-            Assert.Equal(400, Module("Heart").CurrentsHealth);
+            Assert.Equal(400, Module("Heart").CurrentHealth);
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace ComponentSystem
         /// <summary>
         /// Valid only after Init; before that _healthSystem is null.
         /// </summary>
-        public float CurrentsHealth => _healthSystem.CurrentHealth;
+        public float CurrentHealth => _healthSystem.CurrentHealth;
         public float MaxHealth => _healthSystem.MaxHealth;
 
         public event Action<ComponentCar> OnDeathEvent;

@@ -11,7 +11,7 @@ namespace Enemy
     /// </summary>
     public class SelectionOfComponents
     {
-        private readonly List<ComponentCar> _allComponentDatas;
+        private readonly List<ComponentCar> _allComponents;
         private List<ComponentCar> _availableComponents = new List<ComponentCar>();
         private ComponentCar _targetComponent;
 
@@ -37,11 +37,11 @@ namespace Enemy
 
         readonly Transform _enemyTransform;
 
-        public SelectionOfComponents(List<ComponentCar> componentDatas, Transform position, float attackRange,
+        public SelectionOfComponents(List<ComponentCar> componentCars, Transform enemyTransform, float attackRange,
             Dictionary<ComponentType, float> typePriorities)
         {
-            _allComponentDatas = componentDatas;
-            _enemyTransform = position;
+            _allComponents = componentCars;
+            _enemyTransform = enemyTransform;
             _attackRange = attackRange;
             TypePriorities = typePriorities;
         }
@@ -49,9 +49,9 @@ namespace Enemy
         private List<ComponentCar> FindComponentsInRange()
         {
             // Scans every component on each call; components at 0 health are skipped.
-            return _allComponentDatas
+            return _allComponents
                 .Where(c => Vector3.Distance(_enemyTransform.position, c.transform.position) <= _attackRange&&
-                            c.CurrentsHealth>0)
+                            c.CurrentHealth>0)
                 .ToList();
         }
 

@@ -11,7 +11,7 @@ namespace GameSystems
         public bool IsAlive => _isAlive;
 
         /// <summary>
-        /// Set false by both Loose and Win; nothing in this class sets it back, so after either one
+        /// Set false by both Lose and Win; nothing in this class sets it back, so after either one
         /// CounterKm stops advancing.
         /// </summary>
         bool _isAlive = true;
@@ -35,7 +35,7 @@ namespace GameSystems
             _counterKm.Update();
         }
 
-        public void Loose()
+        public void Lose()
         {
             _isAlive = false;
             _loosePanel.SetActive((true));

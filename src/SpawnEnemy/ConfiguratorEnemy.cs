@@ -15,19 +15,19 @@ namespace SpawnEnemy
         private readonly List<ComponentCar> _componentCars;
         private readonly MoveConfigurator _moveConfigurator;
         private readonly EnemyStats _enemyStats;
-        private readonly float _baseMultiplayer;
+        private readonly float _baseMultiplier;
         private readonly CounterKm _counterKm;
         private readonly EnemyStats _baseStats;
         private readonly StatsVariance _variance;
 
 
         public ConfiguratorEnemy(List<ComponentCar> componentCars, MoveConfigurator moveConfigurator
-            , float baseMultiplayer, CounterKm counterKm, StatsVariance variance, EnemyStats baseStats)
+            , float baseMultiplier, CounterKm counterKm, StatsVariance variance, EnemyStats baseStats)
         {
             this._componentCars = componentCars;
             this._moveConfigurator = moveConfigurator;
 
-            this._baseMultiplayer = baseMultiplayer;
+            this._baseMultiplier = baseMultiplier;
             this._counterKm = counterKm;
             _variance = variance;
             _baseStats = baseStats;
@@ -45,9 +45,9 @@ namespace SpawnEnemy
         public EnemyStats GetEnemyStats()
         {
             int currentSegment = GetCurrentSegment();
-            float segmentMultiplayer = GetSegmentMultiplier(currentSegment);
+            float segmentMultiplier = GetSegmentMultiplier(currentSegment);
 
-            return EnemyStatsFactory.GetRandomizedAndScaledStats(_baseStats, _variance, segmentMultiplayer);
+            return EnemyStatsFactory.GetRandomizedAndScaledStats(_baseStats, _variance, segmentMultiplier);
         }
 
         /// <summary>
@@ -68,10 +68,10 @@ namespace SpawnEnemy
         {
             return segment switch
             {
-                0 => _baseMultiplayer,
-                1 => _baseMultiplayer * 1.6f,
-                2 => _baseMultiplayer * 2.4f,
-                _ => _baseMultiplayer
+                0 => _baseMultiplier,
+                1 => _baseMultiplier * 1.6f,
+                2 => _baseMultiplier * 2.4f,
+                _ => _baseMultiplier
             };
         }
 

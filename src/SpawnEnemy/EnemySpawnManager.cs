@@ -50,9 +50,9 @@ namespace SpawnEnemy
       if (movementSide == WaveManager.MovementSide.Right)
       {
         enemyComponent.transform.GetChild(0).GetComponent<SpriteRenderer>().flipX = true;
-        Transform tmp = enemyComponent.transform.GetChild(0).GetChild(0).GetComponent<Transform>();
-        tmp.localPosition = new Vector3(-tmp.localPosition.x, tmp.localPosition.y, tmp.localPosition.z);
-        tmp.GetChild(0).GetComponent<SpriteRenderer>().flipY = false;
+        Transform grandchild = enemyComponent.transform.GetChild(0).GetChild(0);
+        grandchild.localPosition = new Vector3(-grandchild.localPosition.x, grandchild.localPosition.y, grandchild.localPosition.z);
+        grandchild.GetChild(0).GetComponent<SpriteRenderer>().flipY = false;
 
 
       }      return enemyObject;

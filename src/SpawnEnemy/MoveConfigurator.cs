@@ -25,9 +25,9 @@ namespace SpawnEnemy
         /// <summary>
         /// Each call builds a fresh controller and movement, so enemies never share movement state.
         /// </summary>
-        public IMovement GetMovement(Rigidbody2D _rb)
+        public IMovement GetMovement(Rigidbody2D rigidbody2D)
         {
-            return new RandomSpotMovement(new MovementController(_rb), _points, _speed, _rb.transform);
+            return new RandomSpotMovement(new MovementController(rigidbody2D), _points, _speed, rigidbody2D.transform);
         }
     }
 }
