@@ -28,7 +28,6 @@ namespace ComponentSystem
         
         public void Initialize()
         {
-            var component = GetComponent<IHealed>();
             _nearestHealedFinder = new NearestHealedFinder(transform, _radius,_layerMask);
         }
 
@@ -72,8 +71,7 @@ namespace ComponentSystem
             _radius *= value;
             _nearestHealedFinder = new NearestHealedFinder(transform, _radius, _layerMask);
             
-            float healUp = (float)(_heal*value*1.15);
-            _heal = Mathf.RoundToInt(healUp);
+            _heal = Mathf.RoundToInt((float)(_heal*value*1.15));
         }
 
        private IEnumerator ShowLaserBeam( Vector2 targetPoint)

@@ -51,8 +51,7 @@ namespace ComponentSystem
             _level++;
             
             // Example value 1.5: damage 10 becomes 15, _timer 3 becomes 3 × 0.5 = 1.5.
-            float damageAdd = damage*value;
-            damage = Mathf.RoundToInt(damageAdd);
+            damage = Mathf.RoundToInt(damage*value);
             _attack.Initialize(damage);
             
             float fractionalPart = value - (int)value;

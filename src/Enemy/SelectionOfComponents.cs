@@ -106,8 +106,7 @@ namespace Enemy
 
         public int CountComponents()
         {
-            var components = FindComponentsInRange();
-            return components.Count;
+            return FindComponentsInRange().Count;
         }
     }
 }

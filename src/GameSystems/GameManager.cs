@@ -38,7 +38,7 @@ namespace GameSystems
         public void Lose()
         {
             _isAlive = false;
-            _loosePanel.SetActive((true));
+            _loosePanel.SetActive(true);
             Debug.Log("Loose");
         }
 

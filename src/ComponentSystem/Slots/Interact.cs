@@ -25,7 +25,7 @@ namespace ComponentSystem.Slots
             // Fires once per left-button press, not while the button is held.
             if (Input.GetMouseButtonDown(0))
             {
-                Cast((Vector2)Input.mousePosition);
+                Cast(Input.mousePosition);
             }
         }
 

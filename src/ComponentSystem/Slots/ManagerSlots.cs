@@ -14,7 +14,7 @@ namespace ComponentSystem.Slots
         {
             // Snapshot of the filled slots in child order; changing the returned list does not
             // change the slots.
-            return _slots.Where(s => !s.IsEmpty).Select(s => s.ComponentCar).ToArray().ToList();
+            return _slots.Where(s => !s.IsEmpty).Select(s => s.ComponentCar).ToList();
         }
         public void Initialize()
         {
@@ -27,7 +27,7 @@ namespace ComponentSystem.Slots
                 slot.Initialize();
                 // Passes on each slot's module placement, so listeners need only one subscription
                 // here.
-                slot.OnSetComponentEvent += new Action<ComponentCar>(ChangeSlot);
+                slot.OnSetComponentEvent += ChangeSlot;
                 _slots.Add(slot);
             }
         }

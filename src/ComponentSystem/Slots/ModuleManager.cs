@@ -22,8 +22,8 @@ namespace ComponentSystem.Slots
             _upgradeSystem = upgradeSystem;
 
             // When either panel hides, the exit button collapses and the selection is cleared.
-            _buySystem.OnHide += new System.Action(HideExitButton);
-            _upgradeSystem.OnHide += new System.Action(HideExitButton);
+            _buySystem.OnHide += HideExitButton;
+            _upgradeSystem.OnHide += HideExitButton;
             _exitButton.onClick.AddListener(Hide);
 
             HideExitButton();

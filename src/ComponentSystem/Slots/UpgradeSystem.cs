@@ -26,20 +26,16 @@ namespace ComponentSystem.Slots
             this._playerResources = playerResources;
             // The button colour follows the balance while the panel is open. UpdateButtons returns
             // early when no slot is shown.
-            _playerResources.OnMoneyChange += new Action<int>(UpdateButtons);
+            _playerResources.OnMoneyChange += UpdateButtons;
             this._buttonUpgrade = buttonUpgrade;
             this.upgradeSound = upgradeSound;
             _buttonUpgrade.onClick.AddListener(Upgrade);
             this._upgradePanel = panel;
-            _upgradePanel.OnRemove += new Action(Remove);
+            _upgradePanel.OnRemove += Remove;
 
             // A single handler instance is reused so the panel closes whenever the shown module
             // dies, and is removed again when the panel closes or shows another module.
-            deathHandler = new Action<ComponentCar>((ComponentCar car) =>
-            {
-                Cleaning();
-                return;
-            });
+            deathHandler = car => Cleaning();
         }
 
         public void Show(Slot slot)
